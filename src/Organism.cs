@@ -25,11 +25,6 @@ namespace NeuralNetEvolution
             get { return dir; }
         }
 
-        public double Energy
-        {
-            get { return energy; }
-        }
-
         public Organism(Vector pos, Genome genome)
         {
             this.Pos = pos;

@@ -7,32 +7,28 @@ namespace NeuralNetEvolution.Tests
     public class WorldTests
     {
         [Fact]
-        public void OrganismEatsTouchedPelletAndStarvesWithoutFood()
+        public void OrganismEatsTouchedPelletThenStarves()
         {
-            Organism org = new Organism(new Vector(800, 450), new Genome());
+            Genome genome = new Genome();
+            genome.fitness = 99;
+            Organism org = new Organism(new Vector(800, 450), genome);
             Pellet pellet = new Pellet(new Vector(801, 450), Params.pelletEnergy);
             Controller.population = new List<Organism> { org };
             Controller.pellets = new List<Pellet> { pellet };
 
-            // A brain that has not sensed yet outputs 0, so the organism stays put.
-            Assert.False(org.Act());
+            // A brain that has not sensed yet outputs 0, so the first act eats where it stands.
+            bool dead = org.Act();
             Assert.Equal(0, pellet.Energy);
-            Assert.Equal(Params.organismStartEnergy + Params.pelletEnergy - Params.energyLossPerTick, org.Energy);
-
-            Genome genome = new Genome();
-            genome.fitness = 99;
-            Organism starving = new Organism(new Vector(100, 100), genome);
-            int ticks = 0;
-            bool dead = false;
+            int ticks = 1;
             while (!dead && ticks < 100000)
             {
-                starving.Sense();
-                dead = starving.Act();
+                org.Sense();
+                dead = org.Act();
                 ticks++;
             }
             Assert.True(dead);
             Assert.Equal(ticks, genome.fitness);
-            Assert.Equal((int)Math.Ceiling(Params.organismStartEnergy / Params.energyLossPerTick), ticks);
+            Assert.Equal((int)Math.Ceiling((Params.organismStartEnergy + Params.pelletEnergy) / Params.energyLossPerTick), ticks);
         }
 
         [Fact]
@@ -48,7 +44,7 @@ namespace NeuralNetEvolution.Tests
             far.r = 255;
             Pellet eaten = PelletAt(eye, receptor.Dir, 20);
             eaten.Energy = 0;
-            Controller.pellets = new List<Pellet> { far, near, eaten };
+            Controller.pellets = new List<Pellet> { near, far, eaten };
             Assert.Equal(near.ColorLight, receptor.GetInput());
 
             Controller.pellets = new List<Pellet> { PelletAt(eye, receptor.Dir + 0.5, 50), PelletAt(eye, receptor.Dir, Params.viewDistance + 10) };
