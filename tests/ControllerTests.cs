@@ -22,16 +22,11 @@ namespace NeuralNetEvolution.Tests
             {
                 Thread.Sleep(10);
             }
-            int alive;
-            lock (controller)
-            {
-                alive = Controller.population.Count;
-            }
             controller.running = false;
             Thread.Sleep(500);
 
             Assert.True(Controller.generations >= 1);
-            Assert.Equal(Params.popSize, alive);
+            Assert.Equal(Params.popSize, Controller.genomes.Count);
             bool drawn = false;
             for (int x = 0; x < Controller.CANVAS_WIDTH && !drawn; x += 2)
             {
