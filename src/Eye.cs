@@ -78,7 +78,7 @@ namespace NeuralNetEvolution
             foreach (Photoreceptor r in receptors)
             {
                 float size = (float)Params.organismSize * 0.8f;
-                Pen p = new Pen(Color.White);
+                Pen p = Pens.White;
                 r.Draw(g);
                 g.DrawLine(p, (float)this.Organism.Pos.X, (float)this.Organism.Pos.Y, (float)this.Organism.Pos.X + size / 2 * (float)Math.Cos(this.Dir - this.fov / 2), (float)this.Organism.Pos.Y + size / 2 * (float)Math.Sin(this.Dir - this.fov / 2));
                 g.DrawLine(p, (float)this.Organism.Pos.X, (float)this.Organism.Pos.Y, (float)this.Organism.Pos.X + size / 2 * (float)Math.Cos(this.Dir + this.fov / 2), (float)this.Organism.Pos.Y + size / 2 * (float)Math.Sin(this.Dir + this.fov / 2));

@@ -46,7 +46,7 @@ namespace NeuralNetEvolution
             while (control.running)
             {
 
-                gfx.FillRectangle(new SolidBrush(Color.Black), 0, 0, Controller.CANVAS_WIDTH, Controller.CANVAS_HEIGHT);
+                gfx.FillRectangle(Brushes.Black, 0, 0, Controller.CANVAS_WIDTH, Controller.CANVAS_HEIGHT);
                 if (Controller.drawGraphics)
                 {
                     // Same lock as Controller.Tick, so lists are never drawn mid-update.
@@ -75,11 +75,13 @@ namespace NeuralNetEvolution
                 }
                 if (Params.drawStats)
                 {
-                    Font font = new Font("Verdana", 8);
-                    SolidBrush whiteBrush = new SolidBrush(Color.White);
-                    // Read outside the lock, so counts may be a tick out of date.
-                    string display = "FPS: " + Controller.fps + "\nTPS: " + Controller.tps + "\nAlive: " + Controller.population.Count + "/" + Params.popSize + "\nGeneration: " + Controller.generations + "\nTicks: " + Controller.ticks;
-                    gfx.DrawString(display, font, whiteBrush, 0, 0);
+                    using (Font font = new Font("Verdana", 8))
+                    using (SolidBrush whiteBrush = new SolidBrush(Color.White))
+                    {
+                        // Read outside the lock, so counts may be a tick out of date.
+                        string display = "FPS: " + Controller.fps + "\nTPS: " + Controller.tps + "\nAlive: " + Controller.population.Count + "/" + Params.popSize + "\nGeneration: " + Controller.generations + "\nTicks: " + Controller.ticks;
+                        gfx.DrawString(display, font, whiteBrush, 0, 0);
+                    }
                 }
 
 

@@ -130,18 +130,25 @@ namespace NeuralNetEvolution
                         }
 
                         // Draw
-                        LinearGradientBrush myBrush = new LinearGradientBrush(p1, p2,
-                           gradientTo, Color.Black);
-                        Pen myPen = new Pen(myBrush);
-                        g.DrawLine(myPen, p1, p2);
-                        g.DrawString(s.GetWeight().ToString("0.00"), new Font("Arial", 8), new SolidBrush(gradientTo), new PointF(p1.X-(p1.X-p2.X)/2, p1.Y-(p1.Y-p2.Y)/2));
+                        using (LinearGradientBrush myBrush = new LinearGradientBrush(p1, p2,
+                           gradientTo, Color.Black))
+                        using (Pen myPen = new Pen(myBrush))
+                        using (Font font = new Font("Arial", 8))
+                        using (SolidBrush weightBrush = new SolidBrush(gradientTo))
+                        {
+                            g.DrawLine(myPen, p1, p2);
+                            g.DrawString(s.GetWeight().ToString("0.00"), font, weightBrush, new PointF(p1.X-(p1.X-p2.X)/2, p1.Y-(p1.Y-p2.Y)/2));
+                        }
                     }
                 }
 
                 // Draw Neurons
                 n.Draw(g, neuronSize);
                 // Draw Threshold
-                g.DrawString(n.GetThreshold().ToString("0.00"), new Font("Arial", 8), new SolidBrush(Color.Red), new PointF(n.DrawX - 12, n.DrawY - 6));
+                using (Font font = new Font("Arial", 8))
+                {
+                    g.DrawString(n.GetThreshold().ToString("0.00"), font, Brushes.Red, new PointF(n.DrawX - 12, n.DrawY - 6));
+                }
             }
         }
     }
@@ -285,8 +292,11 @@ namespace NeuralNetEvolution
             // Output lies in [0,1] after Sigmoid, so the grey level stays within 0..255.
             int colData = (int)(GetOutput() * 255);
             // Draw Circle
-            g.FillEllipse(new SolidBrush(Color.FromArgb(colData, colData, colData)), drawX - size / 2, drawY - size / 2, size, size);
-            g.DrawEllipse(new Pen(Color.White), drawX - size / 2, drawY - size / 2, size, size);
+            using (SolidBrush brush = new SolidBrush(Color.FromArgb(colData, colData, colData)))
+            {
+                g.FillEllipse(brush, drawX - size / 2, drawY - size / 2, size, size);
+            }
+            g.DrawEllipse(Pens.White, drawX - size / 2, drawY - size / 2, size, size);
         }
     }
 }

@@ -89,7 +89,10 @@ namespace NeuralNetEvolution
         public void Draw(Graphics gfx)
         {
             float size = (float)Params.organismSize;
-            gfx.FillEllipse(new SolidBrush(Color.FromArgb(r, g, b)), (float)Pos.X - size / 2, (float)Pos.Y - size / 2, size, size);
+            using (SolidBrush brush = new SolidBrush(Color.FromArgb(r, g, b)))
+            {
+                gfx.FillEllipse(brush, (float)Pos.X - size / 2, (float)Pos.Y - size / 2, size, size);
+            }
             foreach (Eye eye in eyes)
             {
                 eye.Draw(gfx);

@@ -25,7 +25,10 @@ namespace NeuralNetEvolution
             if (Energy > 0)
             {
                 float size = (float)Params.pelletSize;
-                gfx.FillEllipse(new SolidBrush(Color.FromArgb(r, g, b)), (float)Pos.X - size / 2, (float)Pos.Y - size / 2, size, size);
+                using (SolidBrush brush = new SolidBrush(Color.FromArgb(r, g, b)))
+                {
+                    gfx.FillEllipse(brush, (float)Pos.X - size / 2, (float)Pos.Y - size / 2, size, size);
+                }
             }
         }
     }

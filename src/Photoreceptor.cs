@@ -76,9 +76,11 @@ namespace NeuralNetEvolution
         public void Draw(Graphics g)
         {
             float length = (float)Params.organismSize;
-            Pen p = new Pen(Color.FromArgb((int)(seen[0] * 255), (int)(seen[1] * 255), (int)(seen[2] * 255)));
             Vector pos = eye.Pos;
-            g.DrawLine(p, (float)pos.X, (float)pos.Y, (float)pos.X + length * (float)Math.Cos(this.Dir), (float)pos.Y + length * (float)Math.Sin(this.Dir));
+            using (Pen p = new Pen(Color.FromArgb((int)(seen[0] * 255), (int)(seen[1] * 255), (int)(seen[2] * 255))))
+            {
+                g.DrawLine(p, (float)pos.X, (float)pos.Y, (float)pos.X + length * (float)Math.Cos(this.Dir), (float)pos.Y + length * (float)Math.Sin(this.Dir));
+            }
         }
     }
 }
