@@ -136,7 +136,7 @@ namespace NeuralNetEvolution
             // Apply the removal of inputs
             else if (inputChange < 0 && inputIndex.Count > 0)
             {
-                // E is negative, meaning we need to remove -e inputs
+                // inputChange is negative, meaning we need to remove -inputChange inputs
                 for (int i = 0; i > inputChange; i--)
                 {
                     // Take a random input away
