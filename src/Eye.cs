@@ -25,12 +25,12 @@ namespace NeuralNetEvolution
             // Absolute direction: organism heading plus this eye's offset.
             get { return org.Dir + dir; }
         }
-        static double r = Params.organismSize / 2;
+        static double radius = Params.organismSize / 2;
 
         public Vector Pos
         {
             // Sits on the organism's rim, half of organismSize from its centre.
-            get { return org.Pos + new Vector(r * Math.Cos(this.Dir), r * Math.Sin(this.Dir)); }
+            get { return org.Pos + new Vector(radius * Math.Cos(this.Dir), radius * Math.Sin(this.Dir)); }
         }
         static double PI2 = Math.PI * 2;
 
@@ -78,10 +78,9 @@ namespace NeuralNetEvolution
             foreach (Photoreceptor r in receptors)
             {
                 float size = (float)Params.organismSize * 0.8f;
-                Pen p = Pens.White;
                 r.Draw(g);
-                g.DrawLine(p, (float)this.Organism.Pos.X, (float)this.Organism.Pos.Y, (float)this.Organism.Pos.X + size / 2 * (float)Math.Cos(this.Dir - this.fov / 2), (float)this.Organism.Pos.Y + size / 2 * (float)Math.Sin(this.Dir - this.fov / 2));
-                g.DrawLine(p, (float)this.Organism.Pos.X, (float)this.Organism.Pos.Y, (float)this.Organism.Pos.X + size / 2 * (float)Math.Cos(this.Dir + this.fov / 2), (float)this.Organism.Pos.Y + size / 2 * (float)Math.Sin(this.Dir + this.fov / 2));
+                g.DrawLine(Pens.White, (float)this.Organism.Pos.X, (float)this.Organism.Pos.Y, (float)this.Organism.Pos.X + size / 2 * (float)Math.Cos(this.Dir - this.fov / 2), (float)this.Organism.Pos.Y + size / 2 * (float)Math.Sin(this.Dir - this.fov / 2));
+                g.DrawLine(Pens.White, (float)this.Organism.Pos.X, (float)this.Organism.Pos.Y, (float)this.Organism.Pos.X + size / 2 * (float)Math.Cos(this.Dir + this.fov / 2), (float)this.Organism.Pos.Y + size / 2 * (float)Math.Sin(this.Dir + this.fov / 2));
             }
         }
     }
