@@ -14,7 +14,7 @@ namespace NeuralNetEvolution
         public List<double> ColorLight
         {
             // Channels scaled to 0..1, e.g. r=255 gives 1.0.
-            get { return new List<double> { ((double)r) / 255.0, ((double)g) / 255.0, ((double)b) / 255.0 }; }
+            get { return new List<double> { r / 255.0, g / 255.0, b / 255.0 }; }
         }
     }
 }
