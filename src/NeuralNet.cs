@@ -191,7 +191,7 @@ namespace NeuralNetEvolution
                 // Input region
                 int level = index - Params.inputsIndex;
                 drawX = 50;
-                drawY = 900 * (level + 1) / (Params.inputs + 1);
+                drawY = Controller.CANVAS_HEIGHT * (level + 1) / (Params.inputs + 1);
             }
             else if (index < Params.outputsIndex)
             {
@@ -206,7 +206,7 @@ namespace NeuralNetEvolution
                 // Output region
                 int level = index - Params.outputsIndex;
                 drawX = 1550;
-                drawY = 900 * (level + 1) / (Params.outputs + 1);
+                drawY = Controller.CANVAS_HEIGHT * (level + 1) / (Params.outputs + 1);
             }
         }
 
